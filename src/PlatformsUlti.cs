@@ -1,0 +1,103 @@
+using System;
+using System.Collections;
+using System.Text;
+using UnityEngine;
+
+
+public class PlatformsUlti
+{
+	private const string patten = "|";
+	public const string DESKey = "XXXXXXXX";
+	
+	public static string CurrentTime()
+	{
+		//当前时间
+		DateTime dt = DateTime.Now;
+		string year =dt.Year.ToString();
+		string month = dt.Month.ToString("00");
+		string day = dt.Day.ToString("00");
+		string hour = dt.Hour.ToString("00");
+		string minute = dt.Minute.ToString("00");
+		string timestr = year + month + day + hour + minute;
+		return timestr;
+		
+	}
+
+	//平台名称
+	public static string PlatformName
+	{
+		get
+		{
+			return "UC";
+		}
+	}
+
+	//数据加密
+	public static string ToTransData(params object[] args)
+	{
+		//ArrayList
+		System.Collections.ArrayList p1 = new System.Collections.ArrayList();
+		
+		foreach (object o in args)
+		{
+			p1.Add(o);
+		}
+		
+		string data = MiniJSON.jsonEncode(p1);
+		byte[] bytes = Encoding.UTF8.GetBytes(data);
+		string transdata = Convert.ToBase64String(bytes);
+		return transdata;
+	}
+	//生成随机字符串
+	public static string Str4Random()
+	{
+		
+		// 要生成的随机字符串长度 
+		int wishLength = 4;
+		// 生成的字符范围
+		string chars1 = "abcdefghijklmnopqrstuvwxyzABCDEFGHIJKLMNOPQRSTUVWXYZ";
+		string chars2 = "0123456789";
+		string chars = chars1 + chars2;
+		
+		StringBuilder sb = new StringBuilder(wishLength);
+		for (int i = 0; i < wishLength; i++)
+		{
+			int iRandNum = UnityEngine.Random.Range(0, chars.Length);
+			char cTemp = chars[iRandNum];
+			sb.Append(cTemp);
+		}
+		
+		sb.Append(chars1[UnityEngine.Random.Range(0, chars1.Length)]);
+		sb.Append(chars2[UnityEngine.Random.Range(0, chars2.Length)]);
+		
+		string strTemp = sb.ToString().Substring(0, 4);
+		return strTemp;
+	}
+
+	//数据签名
+	//登入第二步
+	public static string DESSgin(string time)
+	{
+		string sgin;
+		string gameid = "COINSAGA";
+		string platformtype = PlatformName;
+		string plan = gameid + patten + platformtype + patten + time;
+		DESTool.MYDES mydes = new DESTool.MYDES();
+		sgin = mydes.Encrypt(plan, DESKey);
+		return sgin;
+	}
+
+	//数据签名
+	//注册（包含游戏角色）
+	public static string DESSginRegister(string username,string login_id,string platformid,string time)
+	{
+		string sgin;
+		string plan = username + patten + login_id + patten + platformid + patten + time;
+		DESTool.MYDES mydes = new DESTool.MYDES();
+		sgin = mydes.Encrypt(plan, DESKey);
+		return sgin;
+
+		
+	}
+	
+}
