@@ -52,9 +52,10 @@ public static class Program
 		foreach( object target in obj != null ? obj.GetComponents< Component >() : new object[] { null } )
 		{
 			BindingFlags flags = BindingFlags.Public | BindingFlags.NonPublic | ( target == null ? BindingFlags.Static : BindingFlags.Instance );
-			MethodInfo[] methods = ( target == null ? type : target.GetType() ).GetMethods( flags );
+			Type targetType = target == null ? type : target.GetType();
+			MethodInfo[] methods = targetType.GetMethods( flags );
 			MethodInfo method = methods.FirstOrDefault( m => m.Name == name ) ?? methods.FirstOrDefault( m => m.Name == ( rest.Length == 0 ? "get_" : "set_" ) + name );
-			FieldInfo field = ( target == null ? type : target.GetType() ).GetField( name, flags & ~BindingFlags.NonPublic );
+			FieldInfo field = targetType.GetField( name, flags & ~BindingFlags.NonPublic );
 			if( method != null )
 			{
 				object value = method.Invoke( target, Arguments( method.GetParameters(), rest ) );
