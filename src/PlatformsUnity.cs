@@ -169,7 +169,7 @@ public class PlatformsUnity : MonoBehaviour
     public void onLoginSuccess(string msg)
     {
        this. loginDidSuccessful = true;
-        this.loginResult = -1;
+        this.loginResult = 0;
         string sid_key = "sid=";
         int ulti = msg.IndexOf(sid_key) + sid_key.Length;
         int len = msg.Length - ulti;

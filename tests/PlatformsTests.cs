@@ -23,6 +23,7 @@ public class PlatformsTests
 		this.m_Platforms.onLoginSuccess( "ucid=1&sid=abc123" );
 
 		Assert.Equal( "abc123", this.m_Platforms.loginSid );
+		Assert.Equal( 0, this.m_Platforms.loginResult );
 		string[] request = JsonSerializer.Deserialize< string[] >( Convert.FromBase64String( TitleManager.Instance().platformsLoginData ) );
 		Assert.Matches( "^[0-9]{12}$", request[ 2 ] );
 		Assert.Equal( new string[] { "abc123", "UC", request[ 2 ], PlatformsUlti.DESSgin( request[ 2 ] ) }, request );
