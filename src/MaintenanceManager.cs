@@ -279,8 +279,8 @@ public class MaintenanceManager : MonoBehaviour {
 	{
 		{
 			m_WindowObj.SetActive( true );
-			UILabel infoText = m_WindowObj.transform.Find( "title" ).GetComponent< UILabel >();
-			infoText.text = m_TitleString;
+			UILabel titleText = m_WindowObj.transform.Find( "title" ).GetComponent< UILabel >();
+			titleText.text = m_TitleString;
 		}
 		{
 			GameObject okBtn = m_WindowObj.transform.Find( "ok_btn" ).gameObject;
