@@ -417,7 +417,7 @@ public class MaintenanceManager : MonoBehaviour {
                     minStr = System.Text.Encoding.UTF8.GetString(buffer);
                 }
 
-                info = string.Empty + infoStr + " [ff047d]" + hour.ToString( "D2" ) + hourStr +
+                info = infoStr + " [ff047d]" + hour.ToString( "D2" ) + hourStr +
                     min.ToString( "D2" ) + minStr + "[362e2b]\n\n";
             }
 			infoText.text = info + m_InfoString;
@@ -451,7 +451,7 @@ public class MaintenanceManager : MonoBehaviour {
                 minStr = System.Text.Encoding.UTF8.GetString(buffer);
             }
 
-            info = string.Empty + infoStr + " [ff047d]" + min + minStr + "[362e2b]\n\n";
+            info = infoStr + " [ff047d]" + min + minStr + "[362e2b]\n\n";
 			infoText.text = info + m_InfoString;
 		}
 	}

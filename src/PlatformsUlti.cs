@@ -18,8 +18,7 @@ public class PlatformsUlti
 		string day = dt.Day.ToString("00");
 		string hour = dt.Hour.ToString("00");
 		string minute = dt.Minute.ToString("00");
-		string timestr = year + month + day + hour + minute;
-		return timestr;
+		return year + month + day + hour + minute;
 		
 	}
 
@@ -45,8 +44,7 @@ public class PlatformsUlti
 		
 		string data = MiniJSON.jsonEncode(p1);
 		byte[] bytes = Encoding.UTF8.GetBytes(data);
-		string transdata = Convert.ToBase64String(bytes);
-		return transdata;
+		return Convert.ToBase64String(bytes);
 	}
 	//生成随机字符串
 	public static string Str4Random()
@@ -70,32 +68,27 @@ public class PlatformsUlti
 		sb.Append(chars1[UnityEngine.Random.Range(0, chars1.Length)]);
 		sb.Append(chars2[UnityEngine.Random.Range(0, chars2.Length)]);
 		
-		string strTemp = sb.ToString().Substring(0, 4);
-		return strTemp;
+		return sb.ToString().Substring(0, wishLength);
 	}
 
 	//数据签名
 	//登入第二步
 	public static string DESSgin(string time)
 	{
-		string sgin;
 		string gameid = "COINSAGA";
 		string platformtype = PlatformName;
 		string plan = gameid + patten + platformtype + patten + time;
 		DESTool.MYDES mydes = new DESTool.MYDES();
-		sgin = mydes.Encrypt(plan, DESKey);
-		return sgin;
+		return mydes.Encrypt(plan, DESKey);
 	}
 
 	//数据签名
 	//注册（包含游戏角色）
 	public static string DESSginRegister(string username,string login_id,string platformid,string time)
 	{
-		string sgin;
 		string plan = username + patten + login_id + patten + platformid + patten + time;
 		DESTool.MYDES mydes = new DESTool.MYDES();
-		sgin = mydes.Encrypt(plan, DESKey);
-		return sgin;
+		return mydes.Encrypt(plan, DESKey);
 
 		
 	}

@@ -162,8 +162,7 @@ public class PlatformsUnity : MonoBehaviour
     where T : class
     {
 
-        T[] objs = JsonReader.Deserialize<T[]>(json);
-        return objs;
+        return JsonReader.Deserialize<T[]>(json);
     }
 
     public void onLoginSuccess(string msg)
@@ -187,7 +186,7 @@ public class PlatformsUnity : MonoBehaviour
     public void SendJavaPaymentMsgUC(float strmoney,string orderNumer)
     {
         bool notifyPaymentResult = false; //不切换屏幕显示充值界面
-        int actTitleId = Convert.ToInt32("2449");//菜单窗口标题
+        int actTitleId = 2449;//菜单窗口标题
         string account = string.Empty;//帐号
         string charactorName = string.Empty;//角色名
         string accountId = string.Empty;//空字符串
