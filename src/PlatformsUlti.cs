@@ -6,7 +6,7 @@ using UnityEngine;
 
 public class PlatformsUlti
 {
-	private const string patten = "|";
+	private const string separator = "|";
 	public const string DESKey = "XXXXXXXX";
 	
 	public static string CurrentTime()
@@ -35,14 +35,14 @@ public class PlatformsUlti
 	public static string ToTransData(params object[] args)
 	{
 		//ArrayList
-		System.Collections.ArrayList p1 = new System.Collections.ArrayList();
+		ArrayList list = new ArrayList();
 		
 		foreach (object o in args)
 		{
-			p1.Add(o);
+			list.Add(o);
 		}
 		
-		string data = MiniJSON.jsonEncode(p1);
+		string data = MiniJSON.jsonEncode(list);
 		byte[] bytes = Encoding.UTF8.GetBytes(data);
 		return Convert.ToBase64String(bytes);
 	}
@@ -77,18 +77,18 @@ public class PlatformsUlti
 	{
 		string gameid = "COINSAGA";
 		string platformtype = PlatformName;
-		string plan = gameid + patten + platformtype + patten + time;
+		string plainText = gameid + separator + platformtype + separator + time;
 		DESTool.MYDES mydes = new DESTool.MYDES();
-		return mydes.Encrypt(plan, DESKey);
+		return mydes.Encrypt(plainText, DESKey);
 	}
 
 	//数据签名
 	//注册（包含游戏角色）
 	public static string DESSginRegister(string username,string login_id,string platformid,string time)
 	{
-		string plan = username + patten + login_id + patten + platformid + patten + time;
+		string plainText = username + separator + login_id + separator + platformid + separator + time;
 		DESTool.MYDES mydes = new DESTool.MYDES();
-		return mydes.Encrypt(plan, DESKey);
+		return mydes.Encrypt(plainText, DESKey);
 
 		
 	}

@@ -170,9 +170,9 @@ public class PlatformsUnity : MonoBehaviour
        this. loginDidSuccessful = true;
         this.loginResult = 0;
         string sid_key = "sid=";
-        int ulti = msg.IndexOf(sid_key) + sid_key.Length;
-        int len = msg.Length - ulti;
-        string sid = msg.Substring(ulti, len);
+        int sid_start = msg.IndexOf(sid_key) + sid_key.Length;
+        int len = msg.Length - sid_start;
+        string sid = msg.Substring(sid_start, len);
         this.loginSid = sid;
         //登录成功
         TitleManager.Instance().StartPlatformsLogin();
@@ -183,7 +183,7 @@ public class PlatformsUnity : MonoBehaviour
         this.paymentStateCode = "0";
         this.txtMessage = msg;
     }
-    public void SendJavaPaymentMsgUC(float strmoney,string orderNumer)
+    public void SendJavaPaymentMsgUC(float money,string orderNumer)
     {
         bool notifyPaymentResult = false; //不切换屏幕显示充值界面
         int actTitleId = 2449;//菜单窗口标题
@@ -191,7 +191,7 @@ public class PlatformsUnity : MonoBehaviour
         string charactorName = string.Empty;//角色名
         string accountId = string.Empty;//空字符串
         string comment = "ordernum=" + orderNumer; //自定义文本消息（支付完成后会异步返回给游戏）
-        CallAndroidFunction("onPayment", notifyPaymentResult, strmoney, actTitleId, account, charactorName, accountId, comment);
+        CallAndroidFunction("onPayment", notifyPaymentResult, money, actTitleId, account, charactorName, accountId, comment);
 
     }
 
